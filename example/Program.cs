@@ -75,7 +75,7 @@ public static class Program
             var (player, animator, body) = (Player.GetComponent<PlayerController>(), Player.GetComponent<Animator>(), Player.GetComponent<Rigidbody>());
             var (at, leaderAt) = (Player.transform.position, Leader.transform.position);
             Console.WriteLine($"player {at} speed {player.speed:F2}, leader {leaderAt}, distance {Vector3.Distance(at, leaderAt):F2}, "
-                + $"{player.scoreText.text}, animator {animator.state} {animator.time} x{animator.speed}, gravity {body.useGravity} "
+                + $"{player.scoreText.text}, animator {animator.state ?? "-"} {animator.time} x{animator.speed}, gravity {body.useGravity} "
                 + $"{body.constraints}{(player.gameOverText.enabled ? ", " + player.detailText.text : "")}");
         }
     }
