@@ -26,14 +26,13 @@ namespace UnityEngine
     {
         public Vector3 position;
         private Quaternion rotation = Quaternion.Identity;
-        // Both turn with the object; angles are in degrees.
         public void Rotate(Vector3 axis, float angle) => rotation *= Quaternion.CreateFromAxisAngle(axis, angle * MathF.PI / 180);
         public void Translate(Vector3 translation) => position += System.Numerics.Vector3.Transform(translation, rotation);
     }
 
     public class GameObject
     {
-        public string tag = "Untagged";
+        public string tag;
         public readonly Transform transform = new();
         private readonly List<Component> components = new();
         public T AddComponent<T>() where T : Component, new()
@@ -120,7 +119,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene { public int buildIndex; }
     public static class SceneManager
     {
-        // The start rebuilds the scene on this.
         public static event Action sceneLoaded;
         public static Scene GetActiveScene() => new();
         public static void LoadScene(int sceneBuildIndex)
