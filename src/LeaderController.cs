@@ -23,6 +23,7 @@ public class LeaderController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        if(die) return;
         // Every 10 seconds of flight the leader turns once. The int overload of Random.Range
         // excludes its max, so the turn is between -45 and 44 degrees.
         if(ellapsedTime > 10)

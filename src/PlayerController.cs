@@ -68,6 +68,7 @@ public class PlayerController : MonoBehaviour
             scoreText.text = "Score: " + Mathf.Floor(timeScore);
         }
 
+        if (!flying) return;
         // apply transformations to player
         transform.Rotate(Vector3.up, Time.deltaTime * xMove * turnSpeed);
         // Speed changes by yMove per second. Full input adds or removes 1 per second, and holding

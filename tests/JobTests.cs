@@ -81,8 +81,8 @@ public class JobTests
         Assert.Equal("You hit the leader", player.detailText.text);
         Assert.All(new[] { body, Program.Leader.GetComponent<Rigidbody>() },
             bird => Assert.False(bird.GetComponent<Collider>().isTrigger || bird.isKinematic || !bird.useGravity));
-        Program.Hold(0, 0, 2.9f);
-        Assert.Same(round, Program.Player);
+        Program.Hold(1, 1, 2.9f);
+        Assert.Equal((round, 0f, 5f), (Program.Player, round.transform.position.z, Program.Leader.transform.position.z));
         Program.Hold(0, 0, 0.2f);
         Assert.NotSame(round, Program.Player);
     }
