@@ -2,13 +2,13 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Each test drives the start's own scene, steps and contacts.
-public class JobTests
+// Each test drives the example's own scene, steps and contacts.
+public class GameTests
 {
     private readonly PlayerController player;
     private readonly Rigidbody body;
 
-    public JobTests()
+    public GameTests()
     {
         Program.BuildScene();
         player = Program.Player.GetComponent<PlayerController>();
